@@ -4,12 +4,12 @@ using DG.Tweening;
 /**
  * ゲームユーティリティクラス
  */
-public class GameUtils {
+public static class GameUtils {
 
 	/**
 	 * スプライトゲームオブジェクト配下の画像入れ替えシーケンシャル処理をセットする
 	 */
-	public static void showSimpleSprite(Sequence seq, GameObject go, string name) {
+	public static void showSimpleSprite(this Sequence seq, GameObject go, string name) {
 		// Deferred to a callback so the swap happens at this point in the sequence rather than
 		// right away.
 		seq.AppendCallback (() => {

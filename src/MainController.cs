@@ -180,7 +180,7 @@ public class MainController : MonoBehaviour {
 				bool isNeed = true;
 
 				//ボスがいるのに、ボスが倒れていたらボスは無視
-				if (currentEventInfo.eventTrigger.deleteEnemyId != EventEnemy.EnemyId.NON && gameObjectEnemyLayer.transform.childCount > 0) {
+				if (currentEventInfo.eventTrigger.deleteEnemyId != EventEnemy.EnemyId.None && gameObjectEnemyLayer.transform.childCount > 0) {
 					isNeed = false;
 				}
 

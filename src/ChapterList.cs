@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+public class ChapterList {
+	[SerializeField]
+	public ChapterInfo[] chapterInfoList;
+}
