@@ -19,6 +19,22 @@ public static partial class Scenes
 	{
 		EngineHost.registerScene("SplashScene", buildSplash);
 		EngineHost.registerScene("ChapterScene", buildChapter);
+		EngineHost.registerScene("MainScene", buildMain);
+		EngineHost.registerScene("ContinueScene", buildContinue);
+		EngineHost.registerScene("GameoverScene", buildGameover);
+		EngineHost.registerScene("BonasScene", buildBonas);
+		EngineHost.registerScene("ReviewScene", buildReview);
+		EngineHost.registerScene("ShopScene", buildShop);
+		EngineHost.registerScene("PresentScene", buildPresent);
+		EngineHost.registerScene("BookScene", buildBook);
+		EngineHost.registerScene("MailScene", buildMail);
+		EngineHost.registerScene("AboutScene", buildAbout);
+		EngineHost.registerScene("EpilogueScene", buildEpilogue);
+		EngineHost.registerScene("RollScene", buildRoll);
+		EngineHost.registerScene("EndingScene", buildEnding);
+		EngineHost.registerScene("FinishScene", buildFinish);
+		EngineHost.registerScene("ShareScene", buildShare);
+		EngineHost.registerScene("OpenScene", buildOpen);
 	}
 
 	/// <summary>

@@ -19,6 +19,14 @@ public class Harness : IDisposable
 	{
 		Directory.CreateDirectory(data);
 		Console.SetOut(output);
+		fresh();
+	}
+
+	/// <summary>
+	/// The engine and the game's static state as a new process has them.
+	/// </summary>
+	void fresh()
+	{
 		EngineHost.reset();
 		UnityEngine.Advertisements.Advertisement.testReset();
 		UnityEngine.Purchasing.IAPStore.testReset();
@@ -44,6 +52,16 @@ public class Harness : IDisposable
 	public void start(int width = 1136, int height = 640)
 	{
 		Program.start(data, 0, width, height);
+	}
+
+	/// <summary>
+	/// Quits as the host does and starts again on the same data folder.
+	/// </summary>
+	public void restart()
+	{
+		Program.quit();
+		fresh();
+		start();
 	}
 
 	/// <summary>

@@ -2,7 +2,7 @@
 // ads are supported, Initialize(gameId, testMode) makes an ad ready, and Show(placementId, options)
 // plays the stand-in ad to its end at once and hands options.resultCallback its result:
 // ShowResult.Finished, unless a test has set another with testShowResult. Showing before
-// Initialize fails, as no ad has been loaded.
+// Initialize (or, in a test, with testReady false) fails, as no ad has been loaded.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -26,11 +26,15 @@ namespace UnityEngine.Advertisements
 		/// <summary>For tests only: the result the next shown ads end with (Finished unless set).</summary>
 		public static ShowResult testShowResult = ShowResult.Finished;
 
+		/// <summary>For tests only: false keeps the ad from loading, so it is never ready.</summary>
+		public static bool testReady = true;
+
 		/// <summary>For tests only: back to the start of the app: not initialised, ads finish.</summary>
 		public static void testReset()
 		{
 			initialized = false;
 			testShowResult = ShowResult.Finished;
+			testReady = true;
 		}
 
 		public static bool isSupported
@@ -45,12 +49,12 @@ namespace UnityEngine.Advertisements
 
 		public static bool IsReady()
 		{
-			return initialized;
+			return initialized && testReady;
 		}
 
 		public static void Show(string placementId, ShowOptions showOptions)
 		{
-			ShowResult result = initialized ? testShowResult : ShowResult.Failed;
+			ShowResult result = IsReady() ? testShowResult : ShowResult.Failed;
 			if (showOptions != null && showOptions.resultCallback != null) {
 				showOptions.resultCallback(result);
 			}

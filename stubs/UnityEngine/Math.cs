@@ -1,7 +1,6 @@
 // Stand-in for Unity's math types: Vector2, Vector3, Quaternion and Mathf (Color is in Basics.cs).
 // Written from what the game's scripts, the other stand-ins and the host call.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -22,11 +21,6 @@ namespace UnityEngine
 		public static implicit operator Vector3(Vector2 v)
 		{
 			return new Vector3(v.x, v.y, 0f);
-		}
-
-		public override string ToString()
-		{
-			return "(" + Vector3.format(x) + ", " + Vector3.format(y) + ")";
 		}
 	}
 
@@ -67,17 +61,7 @@ namespace UnityEngine
 			return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
 		}
 
-		public static Vector3 operator -(Vector3 a)
-		{
-			return new Vector3(-a.x, -a.y, -a.z);
-		}
-
 		public static Vector3 operator *(Vector3 a, float d)
-		{
-			return new Vector3(a.x * d, a.y * d, a.z * d);
-		}
-
-		public static Vector3 operator *(float d, Vector3 a)
 		{
 			return new Vector3(a.x * d, a.y * d, a.z * d);
 		}
@@ -85,17 +69,6 @@ namespace UnityEngine
 		public static Vector3 operator /(Vector3 a, float d)
 		{
 			return new Vector3(a.x / d, a.y / d, a.z / d);
-		}
-
-		/// <summary>Two decimals per value, as Unity prints vectors.</summary>
-		public override string ToString()
-		{
-			return "(" + format(x) + ", " + format(y) + ", " + format(z) + ")";
-		}
-
-		internal static string format(float v)
-		{
-			return v.ToString("F2", CultureInfo.InvariantCulture);
 		}
 	}
 
@@ -174,7 +147,6 @@ namespace UnityEngine
 				}
 				return new Vector3(degrees(ex), degrees(ey), degrees(ez));
 			}
-			set { this = Euler(value); }
 		}
 
 		static float degrees(double radians)
@@ -214,13 +186,6 @@ namespace UnityEngine
 	/// </summary>
 	public static class Mathf
 	{
-		public const float PI = (float)Math.PI;
-
-		public static float Abs(float f)
-		{
-			return Math.Abs(f);
-		}
-
 		public static int Abs(int value)
 		{
 			return Math.Abs(value);
@@ -229,11 +194,6 @@ namespace UnityEngine
 		public static float Sin(float f)
 		{
 			return (float)Math.Sin(f);
-		}
-
-		public static float Cos(float f)
-		{
-			return (float)Math.Cos(f);
 		}
 	}
 }

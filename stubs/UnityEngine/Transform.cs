@@ -39,7 +39,6 @@ namespace UnityEngine
 		public Vector3 localEulerAngles
 		{
 			get { return ownRotation.eulerAngles; }
-			set { ownRotation = Quaternion.Euler(value); }
 		}
 
 		public Vector3 position
@@ -52,12 +51,6 @@ namespace UnityEngine
 		{
 			get { return ReferenceEquals(parentTransform, null) ? ownRotation : parentTransform.rotation * ownRotation; }
 			set { ownRotation = ReferenceEquals(parentTransform, null) ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
-		}
-
-		public Vector3 eulerAngles
-		{
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
 		}
 
 		/// <summary>The world scale: the local scales multiplied up the tree.</summary>
