@@ -202,6 +202,7 @@ public static class Program
 			if (parts.Count == 0) continue;
 			Graphic g = go.GetComponent<Graphic>();
 			if (g != null && !g.color.Equals(Color.white)) parts.Add("color=" + num(g.color.r) + "," + num(g.color.g) + "," + num(g.color.b) + "," + num(g.color.a));
+			if (sr != null && !sr.color.Equals(Color.white)) parts.Add("color=" + num(sr.color.r) + "," + num(sr.color.g) + "," + num(sr.color.b) + "," + num(sr.color.a));
 			if (g != null && g.mesh.Count > 6) parts.Add("mesh=" + g.mesh.Count + " x0=" + num(g.mesh[0].position.x));
 			Vector3 s = go.transform.localScale;
 			if (s.x != 1f || s.y != 1f) parts.Add("scale=" + num(s.x) + "," + num(s.y));

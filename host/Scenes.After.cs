@@ -25,8 +25,8 @@ public static partial class Scenes
 	}
 
 	/// <summary>
-	/// The bonus screen: the status panel, the offer with OK and cancel under the cover panel, and
-	/// the item sound on the controller.
+	/// The bonus screen: the offer (message, OK, cancel), the cover panel over it, the status panel
+	/// and the item sound on the controller.
 	/// </summary>
 	static void buildBonas()
 	{

@@ -131,7 +131,7 @@ public class StatusController : MonoBehaviour {
     public void openLight() {
         if (selectLightInfo != null)
         {
-            GameManager.subMoney(selectLightInfo.money);
+            if (PrefUtils.loadLightCnt(selectLightInfo.id) <= 0) GameManager.subMoney(selectLightInfo.money);
             mainController.statusPanel.updateTextMoney();
 
             // 白星以外処理

@@ -49,9 +49,6 @@ public class EndingTests
 		using var h = new Harness();
 		clearedChapter07(h, hard, true);
 		EngineHost.loadScene("EpilogueScene");
-		string last = EngineHost.currentScene;
-		for (int i = 0; i < 4000; i++) { h.run("wait 0.034"); if (EngineHost.currentScene != last) { last = EngineHost.currentScene; System.IO.File.AppendAllText("/tmp/art9/dbg.txt", Time.time + " " + last + "\n"); } }
-		return;
 
 		h.run("wait 0.2");
 		Assert.Equal("Bimyo", pose("sunFace"));
@@ -91,7 +88,7 @@ public class EndingTests
 
 		h.run("wait 8.5");
 		Assert.Equal("FinishScene", EngineHost.currentScene);
-		h.run("wait 5.5");
+		h.run("wait 4.5");
 		Assert.Equal("FinishScene", EngineHost.currentScene);
 		h.run("wait 1");
 		Assert.Equal("ShareScene", EngineHost.currentScene);
@@ -139,15 +136,14 @@ public class EndingTests
 		if (afterOpen == null) return;
 
 		Text msg = h.find<OpenController>().textMsg;
-		for (int i = 0; i < 20; i++) { System.IO.File.AppendAllText("/tmp/art9/dbg.txt", Time.time + " " + msg.color.a + "\n"); h.run("wait 0.034"); }
 		Assert.Equal(0f, msg.color.a, 3);
 		h.run("wait 2");
 		Assert.Equal(1f, msg.color.a, 3);
 		Assert.Equal(1f, msg.color.g, 3);
-		h.run("wait 5");
+		h.run("wait 6");
 		Assert.Equal(0f, msg.color.g, 3);
 		Assert.Equal(1f, msg.color.r, 3);
-		h.run("wait 5.5");
+		h.run("wait 6");
 		Assert.Equal(afterOpen, EngineHost.currentScene);
 	}
 

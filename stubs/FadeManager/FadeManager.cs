@@ -30,7 +30,8 @@ public class FadeManager : MonoBehaviour
 
 	public void LoadScene(string scene, float interval)
 	{
-		if (pendingScene != null) {
+		// Also pending: the load asked of SceneManager this frame, until the scene changes at its end.
+		if (pendingScene != null || SceneManager.pendingScene != null) {
 			return;
 		}
 		pendingScene = scene;
