@@ -140,14 +140,14 @@ public static partial class Scenes
 		enemy<EnemySoul>("EnemySoul", 5, 5, 10, -1, 5, 0, 0.5f);
 		enemy<EnemySoul>("EnemySoulRed", 5, 5, 10, -1, 3, 10, 0.5f);
 		enemy<EnemyStar>("EnemyStar", 5, 5, 5, -1, 5, 5, 0.5f);
-		enemy<EnemyMeteo>("EnemyMeteo", 30, 10, 10, -1, 5, 20, 0.8f);
+		enemy<EnemyMeteo>("EnemyMeteo", 10, 10, 10, -1, 5, 20, 0.8f);
 		enemy<EnemyAkuma>("EnemyAkuma", 200, 100, 0, 40, 3, 0, 1f);
 		enemy<EnemyButler>("EnemyButler", 200, 100, 0, 40, 3, 0, 1f);
 		enemy<EnemyFather>("EnemyFather", 300, 150, 0, 40, 3, 0, 1f, f => f.preEnemyBat = bat);
 		enemy<EnemyWalfBoss>("EnemyWalfBoss", 300, 150, 0, 40, 3, 0, 1f);
 		enemy<EnemyAutomata>("EnemyAutomata", 400, 200, 0, 60, 3, 0, 1.2f);
 		enemy<EnemyMajo>("EnemyMajo", 400, 200, 0, 40, 3, 0, 1f);
-		enemy<EnemyMoon>("EnemyMoon", 600, 300, 0, -1, 3, 0, 1.5f, m =>
+		enemy<EnemyMoon>("EnemyMoon", 300, 300, 0, -1, 3, 0, 1.5f, m =>
 		{
 			Transform sprites = m.transform.Find("Sprites");
 			sprite("SpEyeOpen", sprites.gameObject);

@@ -2,6 +2,6 @@ using UnityEngine;
 
 [System.Serializable]
 public class ChapterList {
-	[SerializeField]
-	public ChapterInfo[] chapterInfoList;
+    [SerializeField]
+    public ChapterInfo[] chapterInfoList;
 }

@@ -109,6 +109,7 @@ public class Enemy : MonoBehaviour
 		// counts.
 		this.ctDamage.update(Time.deltaTime);
 		if (this.ctDamage.isTimeout() && this.damage > 0){
+			this.ctDamage.reset();
 			this.hp -= this.damage;
 			this.hp = Utils.clamp(this.hp, 0, this.maxHp);
 			this.updateStatus();

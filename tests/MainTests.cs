@@ -187,10 +187,14 @@ public class MainTests
 		Enemy e = enemies(c).Single();
 		e.addDamage(3);
 		e.addDamage(4);
-		h.run("wait 0.2");
+		h.run("wait 0.034");
+		Assert.Equal(26, e.getHp());
+		// The next hit waits for the end of the 0.1 s batch; only the last one in it counts.
+		e.addDamage(9);
+		e.addDamage(20);
+		h.run("wait 0.034");
 		Assert.Equal(26, e.getHp());
 		float x = e.transform.position.x;
-		e.addDamage(20);
 		h.run("wait 0.1");
 		Assert.Equal(6, e.getHp());
 		Assert.False(e.isApplyDamage());
