@@ -19,11 +19,6 @@ namespace NCMB
 			this.className = className;
 		}
 
-		internal string ClassName
-		{
-			get { return className; }
-		}
-
 		public string ObjectId { get; set; }
 
 		public object this[string key]

@@ -24,10 +24,6 @@ namespace UnityEngine
 			this.a = a;
 		}
 
-		public Color(float r, float g, float b) : this(r, g, b, 1f)
-		{
-		}
-
 		public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
 		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
 		public static Color yellow { get { return new Color(1f, 1f, 0f, 1f); } }
@@ -218,13 +214,8 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class RangeAttribute : Attribute
 	{
-		public readonly float min;
-		public readonly float max;
-
 		public RangeAttribute(float min, float max)
 		{
-			this.min = min;
-			this.max = max;
 		}
 	}
 
@@ -234,11 +225,8 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public readonly Type requiredComponent;
-
 		public RequireComponent(Type requiredComponent)
 		{
-			this.requiredComponent = requiredComponent;
 		}
 	}
 }

@@ -32,7 +32,7 @@ namespace UnityEngine
 			load()[key] = value;
 		}
 
-		public static string GetString(string key, string defaultValue = "")
+		public static string GetString(string key, string defaultValue)
 		{
 			object v;
 			if (load().TryGetValue(key, out v) && v is string) return (string)v;
