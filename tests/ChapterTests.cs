@@ -124,36 +124,20 @@ public class ChapterTests
 		Assert.True(GameManager.modeHard);
 	}
 
-	[Fact]
-	public void newMailBadgeFollowsTheStore()
+	[Theory]
+	[InlineData("1.0", "[{\"objectId\":\"a\",\"version\":\"1.1\"}]", true)]
+	[InlineData("1.1", "[{\"objectId\":\"a\",\"version\":\"1.1\"}]", false)]
+	[InlineData("0.0", "not json", false)]
+	public void newMailBadgeFollowsTheStore(string storedVersion, string store, bool badge)
 	{
-		using (var h = new Harness())
-		{
-			clear("Chapter01");
-			PlayerPrefs.SetString("KEY_MAIL_VERSION", "1.0");
-			writeStore(h, "topicAndroid", "[{\"objectId\":\"a\",\"version\":\"1.1\",\"message\":\"m\"}]");
-			h.start();
-			h.run("wait 3");
-			Assert.True(h.find<ChapterController>().imageNewMail.gameObject.activeSelf);
-		}
-		using (var h = new Harness())
-		{
-			clear("Chapter01");
-			PlayerPrefs.SetString("KEY_MAIL_VERSION", "1.1");
-			writeStore(h, "topicAndroid", "[{\"objectId\":\"a\",\"version\":\"1.1\",\"message\":\"m\"}]");
-			h.start();
-			h.run("wait 3");
-			Assert.False(h.find<ChapterController>().imageNewMail.gameObject.activeSelf);
-		}
-		using (var h = new Harness())
-		{
-			clear("Chapter01");
-			writeStore(h, "topicAndroid", "not json");
-			h.start();
-			h.run("wait 3");
-			Assert.False(h.find<ChapterController>().imageNewMail.gameObject.activeSelf);
-			Assert.Contains("check mail error", h.log);
-		}
+		using var h = new Harness();
+		clear("Chapter01");
+		PlayerPrefs.SetString("KEY_MAIL_VERSION", storedVersion);
+		writeStore(h, "topicAndroid", store);
+		h.start();
+		h.run("wait 3");
+		Assert.Equal(badge, h.find<ChapterController>().imageNewMail.gameObject.activeSelf);
+		Assert.Equal(store == "not json", h.log.Contains("check mail error"));
 	}
 
 	[Fact]

@@ -49,18 +49,7 @@ namespace DG.Tweening
 		/// <summary>Animates only the alpha of a Color, read with getter and written with setter, to endValue.</summary>
 		public static Tweener ToAlpha(DOGetter<Color> getter, DOSetter<Color> setter, float endValue, float duration)
 		{
-			var t = new Tweener(duration, null);
-			float from = 0f, to = 0f;
-			t.capture = () => {
-				from = getter().a;
-				to = t.isRelative ? from + endValue : endValue;
-			};
-			t.apply = e => {
-				Color c = getter();
-				c.a = from + (to - from) * e;
-				setter(c);
-			};
-			return add(t);
+			return ShortcutExtensions.fade(null, () => getter(), c => setter(c), endValue, duration);
 		}
 
 		/// <summary>Pauses the given tween, or every tween whose target is the given object; returns how many were paused.</summary>

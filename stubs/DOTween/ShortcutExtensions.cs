@@ -115,7 +115,7 @@ namespace DG.Tweening
 			return fade(target, () => target.color, c => target.color = c, endValue, duration);
 		}
 
-		static Tweener fade(object target, Func<Color> get, Action<Color> set, float endValue, float duration)
+		internal static Tweener fade(object target, Func<Color> get, Action<Color> set, float endValue, float duration)
 		{
 			var t = new Tweener(duration, target);
 			float from = 0f, to = 0f;
