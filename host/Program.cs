@@ -170,6 +170,11 @@ public static class Program
 		return v.ToString("0.##", CultureInfo.InvariantCulture);
 	}
 
+	static string color(Color c)
+	{
+		return "color=" + num(c.r) + "," + num(c.g) + "," + num(c.b) + "," + num(c.a);
+	}
+
 	/// <summary>
 	/// One line per active object that carries a project script or something visible.
 	/// </summary>
@@ -201,8 +206,8 @@ public static class Program
 			if (audio != null && audio.isPlaying) parts.Add("playing=" + audio.clip.name);
 			if (parts.Count == 0) continue;
 			Graphic g = go.GetComponent<Graphic>();
-			if (g != null && !g.color.Equals(Color.white)) parts.Add("color=" + num(g.color.r) + "," + num(g.color.g) + "," + num(g.color.b) + "," + num(g.color.a));
-			if (sr != null && !sr.color.Equals(Color.white)) parts.Add("color=" + num(sr.color.r) + "," + num(sr.color.g) + "," + num(sr.color.b) + "," + num(sr.color.a));
+			if (g != null && !g.color.Equals(Color.white)) parts.Add(color(g.color));
+			if (sr != null && !sr.color.Equals(Color.white)) parts.Add(color(sr.color));
 			if (g != null && g.mesh.Count > 6) parts.Add("mesh=" + g.mesh.Count + " x0=" + num(g.mesh[0].position.x));
 			Vector3 s = go.transform.localScale;
 			if (s.x != 1f || s.y != 1f) parts.Add("scale=" + num(s.x) + "," + num(s.y));
