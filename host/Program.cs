@@ -202,8 +202,10 @@ public static class Program
 			if (button != null) parts.Add("button=" + (button.enabled && button.interactable ? "interactable" : "off"));
 			Camera cam = go.GetComponent<Camera>();
 			if (cam != null) parts.Add("camera=" + num(cam.orthographicSize));
-			AudioSource audio = go.GetComponent<AudioSource>();
-			if (audio != null && audio.isPlaying) parts.Add("playing=" + audio.clip.name);
+			foreach (AudioSource audio in go.GetComponents<AudioSource>())
+			{
+				if (audio.isPlaying) parts.Add("playing=" + audio.clip.name);
+			}
 			if (parts.Count == 0) continue;
 			Graphic g = go.GetComponent<Graphic>();
 			if (g != null && !g.color.Equals(Color.white)) parts.Add(color(g.color));

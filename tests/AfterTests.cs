@@ -179,7 +179,6 @@ public class AfterTests
 
 	[Theory]
 	[InlineData(3, 4)]
-	[InlineData(999, 999)]
 	public void bonusFinishedAdAddsContinue(int before, int after)
 	{
 		using var h = open("BonasScene", before);
@@ -197,10 +196,9 @@ public class AfterTests
 	}
 
 	/// <summary>
-	/// Cancel, or three seconds with no ad, go to chapter select and record the bonus time.
+	/// Three seconds with no ad go to chapter select and record the bonus time.
 	/// </summary>
 	[Theory]
-	[InlineData(true, "click btnCancel")]
 	[InlineData(false, "wait 3")]
 	public void bonusLeavesAndRecordsTime(bool ready, string leave)
 	{

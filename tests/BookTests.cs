@@ -74,6 +74,8 @@ public class BookTests
 	{
 		using var h = book(money, "KEY_CHAPTER_CLEAR_Chapter01");
 		BookController c = h.find<BookController>();
+		// Only a saved 1 counts as opened.
+		PlayerPrefs.SetInt("KEY_BOOK_OPEN_Bat", 2);
 		h.run("click btnSelect 1", "wait 1.2");
 		string said = h.run("click buttonOpen", "wait 1.2");
 		Assert.Equal(opens, !said.Contains("is off"));

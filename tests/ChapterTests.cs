@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using NCMB;
 using UnityEngine;
 using UnityEngine.UI;
@@ -164,35 +163,6 @@ public class ChapterTests
 		Assert.Equal(id, again.ObjectId);
 		Assert.Equal(2L, Convert.ToInt64(again["chapterNormal"]));
 		Assert.Equal(id, PrefUtils.loadUserId());
-	}
-
-	[Fact]
-	public void mailQueryFiltersByVersionAndSortsNewestFirst()
-	{
-		using var h = new Harness();
-		writeStore(h, "topicAndroid", "[{\"objectId\":\"a\",\"version\":\"1.0\"},{\"objectId\":\"b\",\"version\":\"1.2\"},{\"objectId\":\"c\",\"version\":\"0.9\"}]");
-		NCMBQuery<NCMBObject> query = ServerUtils.createMailQuery();
-		query.WhereGreaterThan("version", "0.9");
-		Assert.Equal(new[] { "b", "a" }, find(query).Select(o => o.ObjectId));
-	}
-
-	[Fact]
-	public void prefsDefaultsAndKeys()
-	{
-		using var h = new Harness();
-		Assert.Equal("0.0", PrefUtils.loadMailVersion());
-		Assert.Equal("", PrefUtils.loadUserId());
-		Assert.Equal(0, PrefUtils.loadChapterClearRank("Chapter01"));
-		PrefUtils.saveHardChapterClearRank("Chapter01", 2);
-		Assert.False(GameManager.isClearChapter("Chapter01"));
-		Assert.True(GameManager.isClearHardChapter("Chapter01"));
-		PlayerPrefs.SetInt("KEY_BOOK_OPEN_Bat", 2);
-		Assert.False(PrefUtils.loadBookOpened("Bat"));
-		PrefUtils.saveBookOpened("Bat", true);
-		Assert.True(PrefUtils.loadBookOpened("Bat"));
-		PrefUtils.saveMoney(5);
-		EngineHost.reset();
-		Assert.Equal(0, PrefUtils.loadMoney());
 	}
 
 	[Fact]

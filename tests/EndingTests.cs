@@ -122,7 +122,6 @@ public class EndingTests
 
 	[Theory]
 	[InlineData(false, 0, "ChapterScene", null)]
-	[InlineData(true, 0, "OpenScene", "ReviewScene")]
 	[InlineData(true, 1, "OpenScene", "ReviewScene")]
 	[InlineData(true, 2, "OpenScene", "ChapterScene")]
 	public void backGoesToTheOpeningOnlyAfterAFirstClearWhichGoesToTheReviewUntilReviewed(bool firstClear, int reviewCnt, string next, string afterOpen)

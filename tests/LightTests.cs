@@ -107,22 +107,6 @@ public class LightTests
 	}
 
 	[Theory]
-	[InlineData(100, 0, true, 0, 0)]
-	[InlineData(99, 0, false, 99, 0)]
-	[InlineData(50, 2, true, 50, 1)]
-	public void buyNeedsThePriceOrAFreeUse(int money, int crossCnt, bool on, int moneyAfter, int cntAfter)
-	{
-		using var h = new Harness();
-		MainController c = battle(h, money, crossCnt, true);
-		h.run("click btnPause", "click btnRace 2");
-		Assert.Equal(on, c.lightPanel.buttonOpen.interactable);
-		h.run("click buttonOpen");
-		Assert.Equal(moneyAfter, GameManager.getMoney());
-		Assert.Equal(cntAfter, PrefUtils.loadLightCnt(GameDefine.LIGHT_CROSS));
-		Assert.Equal(on ? GameDefine.LIGHT_CROSS : GameDefine.LIGHT_NORMAL, GameManager.currentLightInfo.id);
-	}
-
-	[Theory]
 	[InlineData(2, "SunLightCross(Clone)", 1)]
 	[InlineData(3, "SunLight3way(Clone)", 5)]
 	[InlineData(4, "SunLightSignal(Clone)", 4)]

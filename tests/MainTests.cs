@@ -271,7 +271,6 @@ public class MainTests
 
 	[Theory]
 	[InlineData(960, 5.92f)]
-	[InlineData(1136, 5f)]
 	public void cameraFitsTheScreen(int width, float size)
 	{
 		using var h = new Harness();

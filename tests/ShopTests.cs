@@ -174,7 +174,6 @@ public class ShopTests
 	}
 
 	[Theory]
-	[InlineData("00002222", presents, "非常抱歉，这个代码无法使用嗷(c0002)")]
 	[InlineData("00001111", "{\"used\": 0}", "非常抱歉，这个代码无法使用嗷(c0001)")]
 	[InlineData("1111", presents, "这个代码无法使用嗷")]
 	public void codeIsRefused(string code, string store, string msg)

@@ -95,14 +95,6 @@ namespace UnityEngine
 			// Bounds given the other way round: still the second one is excluded.
 			return rng.Next(max + 1, min + 1);
 		}
-
-		/// <summary>A float from min to max, both included.</summary>
-		public static float Range(float min, float max)
-		{
-			const int steps = 1 << 24;
-			float t = rng.Next(0, steps + 1) / (float)steps;
-			return min + (max - min) * t;
-		}
 	}
 
 	/// <summary>

@@ -37,11 +37,6 @@ namespace UnityEngine
 			return gameObject.GetComponentInChildren<T>();
 		}
 
-		public T[] GetComponentsInChildren<T>()
-		{
-			return gameObject.GetComponentsInChildren<T>();
-		}
-
 		internal void awake()
 		{
 			awoken = true;

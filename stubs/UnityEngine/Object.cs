@@ -1,5 +1,5 @@
 // Stand-in for Unity's Object: the base of everything the engine keeps (GameObjects, components,
-// sprites, clips). A destroyed object compares equal to null and converts to false, as in Unity.
+// sprites, clips). A destroyed object compares equal to null, as in Unity.
 // Instantiate copies a GameObject tree; Destroy takes effect at the end of the frame;
 // DontDestroyOnLoad keeps a root object, with its children, through scene loads.
 using System;
@@ -50,11 +50,6 @@ namespace UnityEngine
 		public static bool operator !=(Object a, Object b)
 		{
 			return !(a == b);
-		}
-
-		public static implicit operator bool(Object o)
-		{
-			return !isNull(o);
 		}
 
 		// Equality outside the operators stays by reference, so collections keep destroyed objects apart.
@@ -119,13 +114,6 @@ namespace UnityEngine
 		}
 
 		// ---- Instantiate ----
-
-		/// <summary>A copy of the original's GameObject tree, where the original is.</summary>
-		public static T Instantiate<T>(T original) where T : Object
-		{
-			Transform t = treeOf(original).transform;
-			return (T)copy(original, t.position, t.rotation);
-		}
 
 		/// <summary>A copy of the original's GameObject tree, placed at position with rotation.</summary>
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
