@@ -78,11 +78,11 @@ public class EndingController : MonoBehaviour {
 		seq.AppendCallback (()=>{
 			// The idle hops are paused so the characters stand still for the reaction poses that
 			// follow.
-			DOTween.Pause(seqGirl);
+			seqGirl.Pause();
 		});
 		seq.AppendInterval (1f);
 		seq.AppendCallback (()=>{
-			DOTween.Pause(seqBoy);
+			seqBoy.Pause();
 		});
 		seq.AppendInterval (2f);
 

@@ -238,8 +238,8 @@ public class Enemy : MonoBehaviour
 	 * 貫通判定.
 	 */
 	public bool isBreak(){
-		// A negative breakDamage disables knockback; zero makes any applied damage trigger it.
-		if (this.breakDamage < 0){
+		// A breakDamage of zero or less disables knockback.
+		if (this.breakDamage <= 0){
 			return false;
 		}else{
 			return this.continueDamage >= this.breakDamage;

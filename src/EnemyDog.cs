@@ -51,6 +51,6 @@ public class EnemyDog : Enemy {
 		seq.Append(gameObject.transform.DOMove(endPos, 0.5f, false));
 		// Two full spins during the exit, then the rotation is reset to zero.
 		seq.Join (sprites.transform.DORotate (new Vector3(0, 0, 720), 0.5f).SetRelative());
-		seq.Append(gameObject.transform.DORotate (new Vector3(0, 0, 0), 0.5f));
+		seq.Append(sprites.transform.DORotate (new Vector3(0, 0, 0), 0.5f));
 	}
 }

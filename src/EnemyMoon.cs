@@ -42,7 +42,7 @@ public class EnemyMoon : Enemy
         if (isDamagePer(25))
         {
             // The meteor pattern never calls move() again; actionMeteoCore reschedules itself, so
-            // this tier repeats meteors for as long as the sequence lives.
+            // this tier repeats meteors for as long as the moon lives.
             actionMeteo();
         }
         else
@@ -233,6 +233,8 @@ public class EnemyMoon : Enemy
 
         seqMove.AppendCallback(() =>
         {
+            // seqMove is playing and takes no more steps, so the next cycle goes on a new one.
+            seqMove = DOTween.Sequence();
             actionMeteoCore();
         });
     }
@@ -499,7 +501,7 @@ public class EnemyMoon : Enemy
         seqMove.AppendInterval(1);
 
         changeSpEyeOpen(seqMove);
-        seqMove.Append(transform.DOMove(applyDireX(new Vector3(-7, 0, 0)), 1f));
+        seqMove.Append(transform.DOMove(applyDireX(new Vector3(7, 0, 0)), 1f));
 
         // Three round trips between x -7 and 7, 2s each way, each followed by a 1s closed-eye
         // guard before the eye opens and the next star drops.

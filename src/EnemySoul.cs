@@ -23,16 +23,14 @@ public class EnemySoul : Enemy
 	private void moveRandom(){
 		seqFlip (seqMove);
 
-		// A fresh sequence replaces seqMove, so the rise appended in move() is not part of the
-		// wandering loop.
-		seqMove = DOTween.Sequence();
-
 		// Random.Range with ints excludes the upper bound: x in -9..8, y in -2..2.
 		int x = UnityEngine.Random.Range(-9,9);
 		int y = UnityEngine.Random.Range(-2,+3);
 		seqMove.Append(gameObject.transform.DOMove(applyDireX(new Vector3(x, y, 0)), 1));
 
-		seqMove.AppendCallback (() => moveRandom());
+		// The first step follows the rise appended in move(); each later step goes on a fresh
+		// sequence, as the finished one is playing and takes no more.
+		seqMove.AppendCallback (() => { seqMove = DOTween.Sequence(); moveRandom(); });
 	}
 
 	private void moveGirlAttack(){

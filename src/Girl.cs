@@ -389,7 +389,11 @@ public class Girl : MonoBehaviour
 
 		seqDanger.AppendCallback(() =>
 		{
-			switchNormal();
+			// Only a girl still escaping loses the umbrella; actionRecovery has made her Kasa.
+			if ( girlState == GirlState.Escape )
+			{
+				switchNormal();
+			}
 		});
 	}
 
@@ -399,7 +403,7 @@ public class Girl : MonoBehaviour
 		actionEscape();
 
 		// Set to Kasa before switchKasa so it runs even when actionEscape left the state as
-		// Escape; the escape tween still ends by calling switchNormal.
+		// Escape; the escape tween then ends without calling switchNormal.
 		girlState = GirlState.Kasa;
 
 		hp = maxHp;

@@ -155,6 +155,10 @@ public class MainController : MonoBehaviour {
 			} else {
 				//ここまで到達してきたらクリア
 				gameClear ();
+				// Update stops here as after a game over, so the last event is not run again and
+				// the clear is saved and its scene loaded once.
+				gameState = GameState.GameOver;
+				return;
 			}
 
 			//すでに表示されていれば消す
@@ -809,8 +813,8 @@ public class MainController : MonoBehaviour {
 
 			seq.AppendInterval (1f);
 		} else if (triggerId == "akuma_appear") {
-			// The y target is taken from the girl's x position, as written.
-			seq.Append (enemyCurrentBoss.transform.DOMove (new Vector3 (5, GameDefine.GIRL_POSITION.x, 0), 1F));
+			// Comes in beside the girl, at her height.
+			seq.Append (enemyCurrentBoss.transform.DOMove (new Vector3 (5, GameDefine.GIRL_POSITION.y, 0), 1F));
 		} else if (triggerId == "akuma_jump") {
 			soundController.bgmStage01.Stop();
 			seq.Append (enemyCurrentBoss.transform.DOJump (new Vector3 (0,0,0), 1F, 5, 1F).SetRelative ());

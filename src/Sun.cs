@@ -454,9 +454,6 @@ public class Sun : MonoBehaviour {
 	 */
 	public void sunContinue(Sequence seq) {
 
-		// シーケンス
-		seq = DOTween.Sequence();
-
 		// ちょっと待つ
 		seq.AppendInterval(1F);
 

@@ -30,7 +30,7 @@ public class SunLightFlare : SunLight {
 		if(ctBallet.isTimeout()) {
 			ctBallet.reset();
 			// 全部で1週
-			for(int i=1;i<16;i++) {
+			for(int i=0;i<16;i++) {
 				LightBullet bullet = Instantiate (ballet, this.transform.parent.position, Quaternion.identity) as LightBullet;
 				bullet.sun = sun;
 

@@ -30,7 +30,7 @@ public class SoundController : MonoBehaviour {
         bgmStage01 = loadSound(getSoundPath(chapter.bgmStage01), true);
         bgmBoss01 = loadSound(getSoundPath(chapter.bgmBoss01), true);
 
-        if (!string.IsNullOrEmpty(chapter.bgmBoss01))
+        if (!string.IsNullOrEmpty(chapter.bgmBoss02))
         {
             bgmBoss02 = loadSound(getSoundPath(chapter.bgmBoss02), true);
         }

@@ -243,12 +243,39 @@ public class MainTests
 		clear(hard ? 7 : chapter - 1);
 		PlayerPrefs.SetInt("KEY_REVIEW_CLICKED", review);
 		if (review > 0) PrefUtils.saveLastBonasTime();
-		enter(h, hard ? "click btnPlayHard" : "click btnSelect " + chapter + ";click btnPlay", story(EventStory.Mode.OK, "end", 0.1f));
+		EventInfo last = enemy(Id.Bat, 8, 2, move: false);
+		last.nextEventTime = 0.1f;
+		MainController c = enter(h, hard ? "click btnPlayHard" : "click btnSelect " + chapter + ";click btnPlay", story(EventStory.Mode.OK, "end", 0.1f), last);
 		h.run("wait 0.5");
+		// The last event runs once: after it the chapter is cleared, not played on.
+		Assert.Single(enemies(c));
 		Assert.Equal(1, PlayerPrefs.GetInt((hard ? "KEY_CHAPTER_HARD_CLEAR_Chapter0" : "KEY_CHAPTER_CLEAR_Chapter0") + chapter));
 		Assert.Equal(!hard, GameManager.currentChapterFirstClear);
 		h.run("wait 3");
 		Assert.Equal(next, EngineHost.currentScene);
+	}
+
+	[Fact]
+	public void soulRisesThenWandersAndMoonMeteorsComeEachCycle()
+	{
+		using var h = new Harness();
+		clear(1);
+		MainController c = enter(h, replay, enemy(Id.Soul, 3, 0), enemy(Id.Moon, 0, 10, boss: true, move: false), trigger("moon_start"), story(EventStory.Mode.OK, "x", 60));
+		h.run("wait 0.2");
+		Enemy soul = enemies(c).Single();
+		h.run("wait 0.8");
+		Assert.Equal(3f, soul.transform.position.x);
+		Assert.InRange(soul.transform.position.y, 1.5f, 2f);
+		h.run("wait 1.5");
+		enemies(c).OfType<EnemyMoon>().Single().addDamage(230);
+		var meteors = new System.Collections.Generic.HashSet<Enemy>();
+		for (int i = 0; i < 30 * 20; i++)
+		{
+			EngineHost.step();
+			meteors.UnionWith(enemies(c).OfType<EnemyMeteo>());
+		}
+		Assert.True(meteors.Count > 6, meteors.Count + " meteors");
+		Assert.DoesNotContain("already started", h.log);
 	}
 
 	[Theory]

@@ -1,11 +1,11 @@
-// Stands in for DOTween's engine and its static entry points (DG.Tweening.DOTween): Sequence() makes
-// an empty timeline, To and ToAlpha animate a Color through a getter and a setter, Pause(object)
-// pauses a tween or the tweens animating an object. The tweens are ticked once a frame by a
-// hidden component on an object kept across scene loads ("[DOTween]", made on first use and made
-// again when it has been destroyed, e.g. by the engine's reset between tests: the tweens of the
-// destroyed one are dropped with it). Time is the game's scaled time (Time.deltaTime), so
-// Time.timeScale 0 stops every tween and 25 makes them run 25 times as fast; each tween's own
-// timeScale multiplies on top. A tween made during a frame starts on the next tick.
+// Stands in for DOTween's engine and its static entry points (DG.Tweening.DOTween): Sequence()
+// makes an empty timeline, To and ToAlpha animate a Color through a getter and a setter. The tweens
+// are ticked once a frame by a hidden component on an object kept across scene loads ("[DOTween]",
+// made on first use and made again when it has been destroyed, e.g. by the engine's reset between
+// tests: the tweens of the destroyed one are dropped with it). Time is the game's scaled time
+// (Time.deltaTime), so Time.timeScale 0 stops every tween and 25 makes them run 25 times as fast;
+// each tween's own timeScale multiplies on top. A tween made during a frame starts on the next
+// tick.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -50,22 +50,6 @@ namespace DG.Tweening
 		public static Tweener ToAlpha(DOGetter<Color> getter, DOSetter<Color> setter, float endValue, float duration)
 		{
 			return ShortcutExtensions.fade(null, () => getter(), c => setter(c), endValue, duration);
-		}
-
-		/// <summary>Pauses the given tween, or every tween whose target is the given object; returns how many were paused.</summary>
-		public static int Pause(object targetOrTween)
-		{
-			int count = 0;
-			foreach (Tween t in playing) {
-				if (t.killed || t.paused || t.owner != null) {
-					continue;
-				}
-				if (ReferenceEquals(t, targetOrTween) || (t.target != null && ReferenceEquals(t.target, targetOrTween))) {
-					t.paused = true;
-					count++;
-				}
-			}
-			return count;
 		}
 
 		/// <summary>Registers a new tween to play by itself, making the ticking object first if needed.</summary>
